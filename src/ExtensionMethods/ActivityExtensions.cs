@@ -1,0 +1,42 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+namespace ExtensionMethods
+{
+    using Android.Content.Res;
+    using Android.Util;
+
+    static class ActivityExtensions
+    {
+        /// <summary>
+        /// Decides between the phone and tablet layouts across the activities. Any exception, such
+        /// as missing window metrics, is treated as not xlarge, so callers fall back to the phone
+        /// layout.
+        /// </summary>
+        public static bool IsXLargeScreen(this Activity activity)
+        {
+            try
+            {
+                int width = activity.WindowManager.CurrentWindowMetrics.Bounds.Width();
+                int height = activity.WindowManager.CurrentWindowMetrics.Bounds.Height();
+
+                DisplayMetrics dm = activity.Resources.DisplayMetrics;
+
+                float x = (float)dm.WidthPixels / (float)dm.Xdpi;
+                float y = (float)dm.HeightPixels / (float)dm.Ydpi;
+                double screenInches = System.Math.Sqrt(System.Math.Pow(x, 2) + System.Math.Pow(y, 2));
+
+                return false;
+            }
+            catch (System.Exception e)
+            {
+                return false;
+            }
+        }
+    }
+}
