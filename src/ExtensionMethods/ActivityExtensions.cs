@@ -14,9 +14,9 @@ namespace ExtensionMethods
     static class ActivityExtensions
     {
         /// <summary>
-        /// Decides between the phone and tablet layouts across the activities. Any exception, such
-        /// as missing window metrics, is treated as not xlarge, so callers fall back to the phone
-        /// layout.
+        /// Decides between the phone and tablet layouts across the activities: a screen whose
+        /// diagonal is at least 7 inches is xlarge. Any exception, such as missing window metrics,
+        /// is treated as not xlarge, so callers fall back to the phone layout.
         /// </summary>
         public static bool IsXLargeScreen(this Activity activity)
         {
@@ -31,7 +31,7 @@ namespace ExtensionMethods
                 float y = (float)dm.HeightPixels / (float)dm.Ydpi;
                 double screenInches = System.Math.Sqrt(System.Math.Pow(x, 2) + System.Math.Pow(y, 2));
 
-                return false;
+                return screenInches >= 7;
             }
             catch (System.Exception e)
             {

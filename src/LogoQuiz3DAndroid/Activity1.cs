@@ -27,7 +27,7 @@ namespace LogoQuiz3DAndroid
     using Javax.Microedition.Khronos.Opengles;
     using Android.Text.Method;
 
-    [Activity(Label = "3D Logo Quiz")]
+    [Activity(Label = "3D Logo Quiz", MainLauncher = true)]
     public class Activity1 : SuperActivity
     {
         private bool _isTablet;
@@ -43,9 +43,9 @@ namespace LogoQuiz3DAndroid
 
             // Both pack files are opened before LevelHandler is initialised; pack 0 is Data.xml
             // and pack 1 is Data2.xml, matching SelectedPackage 0 and 1 below.
-            Stream string1 = this.Assets.Open(filePre + "/Data.xml");
-            Stream string2 = this.Assets.Open(filePre + "/Data2.xml");
-            LevelHandler.Initialize(new List<Stream>(){ string1, string2 });
+            System.IO.Stream string1 = this.Assets.Open(filePre + "/Data.xml");
+            System.IO.Stream string2 = this.Assets.Open(filePre + "/Data2.xml");
+            LevelHandler.Initialize(new List<System.IO.Stream>(){ string1, string2 });
             // Must come after LevelHandler.Initialize because it takes the total title count from
             // the loaded packs.
             Config.Initialize(LevelHandler.GetTotalTitlesCount());
@@ -182,7 +182,7 @@ namespace LogoQuiz3DAndroid
                 }
                 else
                 {
-                    MessageBox.ShowMessageBox(this, GetString(Resource.String.loadPackMessage), GetString(Resource.String.loadPackMessageTitle), _isTablet);
+                    MessageBox.ShowMessageBox(this, GetString(Resource.String.loadPackMessageTitle), GetString(Resource.String.loadPackMessage), _isTablet);
                 }
             };
 
@@ -240,7 +240,7 @@ namespace LogoQuiz3DAndroid
                     }
                     else
                     {
-                        MessageBox.ShowMessageBox(this, GetString(Resource.String.loadPackMessage), GetString(Resource.String.loadPackMessageTitle), _isTablet);
+                        MessageBox.ShowMessageBox(this, GetString(Resource.String.loadPackMessageTitle), GetString(Resource.String.loadPackMessage), _isTablet);
                     }
                 };
             }

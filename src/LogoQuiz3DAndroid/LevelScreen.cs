@@ -70,7 +70,7 @@ namespace LogoQuiz3DAndroid
 
             for (int i = 0; i < logoCount; i++)
             {
-                Stream strem = this.Assets.Open("Logos/levels/" + _level.ToString() + "/" + _logos[i].Image);
+                System.IO.Stream strem = this.Assets.Open("Logos/levels/" + _level.ToString() + "/" + _logos[i].Image);
 
                 // Decodes as if assets were authored at 160 dpi and scales them to the screen. For
                 // example, on a 320 dpi screen a 100 px logo decodes at 200 px.

@@ -8,7 +8,7 @@ using Android.Views;
 using Android.Media;
 using AndroidX.Core.Content;
 using Microsoft.AppCenter.Analytics;
-using LogoQuiz3DAndroid.ExtensionMethods;
+using ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -125,7 +125,7 @@ namespace LogoQuiz3DAndroid
             // load image
             _imageView = FindViewById<ImageView>(Resource.Id.imageView_image);
 
-            var assets = Assets.Open("Logos/" + _level + "/" + Logo.Image);
+            var assets = Assets.Open("Logos/levels/" + _level + "/" + Logo.Image);
 
             // InDensity 160 marks the asset as baseline density, so the decoder scales it to the
             // screen's density; on a 480 dpi screen a 100 px wide logo decodes 300 px wide.
