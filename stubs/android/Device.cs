@@ -255,12 +255,19 @@ namespace StandIn
             }
         });
 
-        internal View Inflate(int layoutId, Context context) =>
-            Inflate(XElement.Load(Path.Combine(AppDir, "Resources", "layout", ResourceName(layoutId) + ".xml")), context);
+        internal View Inflate(int layoutId, Context context) => Inflate(ResourceName(layoutId), context);
+
+        private View Inflate(string layout, Context context) =>
+            Inflate(XElement.Load(Path.Combine(AppDir, "Resources", "layout", layout + ".xml")), context);
 
         private View Inflate(XElement element, Context context)
         {
             string tag = element.Name.LocalName;
+            if (tag == "include")
+            {
+                return Inflate(((string)element.Attribute("layout")).Substring("@layout/".Length), context);
+            }
+
             var type = tag.Contains('.') ? _app.GetType(tag, true)
                 : typeof(View).Assembly.GetType("Android.Widget." + tag) ?? typeof(View).Assembly.GetType("Android.Views." + tag, true);
             var view = (View)(type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) })?.Invoke(new object[] { context, null })
