@@ -11,37 +11,26 @@ namespace Android.Graphics
 {
     public class Rect : Java.Lang.Object
     {
+        private readonly int _width;
+        private readonly int _height;
+
         public Rect()
         {
         }
 
         public Rect(int left, int top, int right, int bottom)
         {
-            Left = left;
-            Top = top;
-            Right = right;
-            Bottom = bottom;
+            _width = right - left;
+            _height = bottom - top;
         }
 
-        public int Left { get; set; }
+        public int Width() => _width;
 
-        public int Top { get; set; }
-
-        public int Right { get; set; }
-
-        public int Bottom { get; set; }
-
-        public int Width() => Right - Left;
-
-        public int Height() => Bottom - Top;
+        public int Height() => _height;
     }
 
     public class Bitmap : Java.Lang.Object
     {
-        public int Width { get; internal set; }
-
-        public int Height { get; internal set; }
-
         internal string Source { get; set; }
     }
 
@@ -66,7 +55,7 @@ namespace Android.Graphics
             }
 
             string source = stream is FileStream file ? Path.GetRelativePath(Path.Combine(Device.Current.AppDir, "Assets"), file.Name) : null;
-            return new Bitmap { Width = width, Height = height, Source = source + " " + width + "x" + height };
+            return new Bitmap { Source = source + " " + width + "x" + height };
         }
 
         public class Options : Java.Lang.Object
@@ -98,7 +87,6 @@ namespace Android.Media
     public enum Adjust
     {
         Lower = -1,
-        Same = 0,
         Raise = 1
     }
 

@@ -76,9 +76,9 @@ namespace Android.Views
 
     public class Window : Java.Lang.Object
     {
-        public SoftInput SoftInputMode { get; private set; }
-
-        public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
+        public void SetSoftInputMode(SoftInput mode)
+        {
+        }
     }
 
     public interface IWindowManager

@@ -19,10 +19,10 @@ public abstract class DeviceTest : IDisposable
         return Device.Screen();
     }
 
-    protected string Restart(bool tablet = false)
+    protected string Restart()
     {
         Device.Close();
-        return Start(tablet);
+        return Start();
     }
 
     // Runs the commands and returns the last screen.

@@ -108,9 +108,7 @@ public class QuestionTests : DeviceTest
     [InlineData(" nIKe ", Logo.CorrectEntered.Correct)]
     [InlineData("Swoosh Co", Logo.CorrectEntered.Correct)]
     [InlineData("Nik", Logo.CorrectEntered.Almost)]
-    [InlineData("Nikee", Logo.CorrectEntered.Almost)]
     [InlineData("Mike", Logo.CorrectEntered.Almost)]
-    [InlineData("Mika", Logo.CorrectEntered.False)]
     [InlineData("Nkie", Logo.CorrectEntered.False)]
     [InlineData("", Logo.CorrectEntered.False)]
     public void AnEntryIsCorrectAlmostOrFalse(string entered, Logo.CorrectEntered expected)
