@@ -609,14 +609,14 @@ namespace LogoQuiz3DAndroid
 			}
 
 			// Volume keys are handled here because this listener consumes them while the field has
-			// focus. They adjust the music stream and show the system volume panel.
-			if (keyCode == Keycode.VolumeDown)
+			// focus. They adjust the music stream and show the system volume panel, once a press.
+			if ((keyCode == Keycode.VolumeDown) && (e.Action == KeyEventActions.Down))
 			{
 				_audio.AdjustStreamVolume(Stream.Music, Adjust.Lower, VolumeNotificationFlags.ShowUi);
 				return true;
 			}
 
-			if (keyCode == Keycode.VolumeUp)
+			if ((keyCode == Keycode.VolumeUp) && (e.Action == KeyEventActions.Down))
 			{
 				_audio.AdjustStreamVolume(Stream.Music, Adjust.Raise, VolumeNotificationFlags.ShowUi);
 				return true;

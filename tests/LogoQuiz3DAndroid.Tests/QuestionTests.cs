@@ -86,8 +86,8 @@ public class QuestionTests : DeviceTest
     {
         OpenLogo(0);
 
-        Assert.Contains("volume: Music 9/15", Do("key editText_Answer volume_up"));
-        Assert.Contains("volume: Music 8/15", Do("key editText_Answer volume_down"));
+        Assert.EndsWith("volume: Music 9/15 (panel shown)\n", Do("key editText_Answer volume_up"));
+        Assert.EndsWith("volume: Music 8/15 (panel shown)\n", Do("key editText_Answer volume_down"));
     }
 
     [Fact]
