@@ -26,7 +26,7 @@ namespace LogoQuiz3DAndroid
             SetContentView(Resource.Layout.how_to_play);
 
             ImageView imgView = FindViewById<ImageView>(Resource.Id.imageView1);
-            imgView.Alpha = 150;
+            imgView.Alpha = 150 / 255f;
         }
     }
 }

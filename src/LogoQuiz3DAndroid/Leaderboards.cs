@@ -27,7 +27,7 @@ namespace LogoQuiz3DAndroid
 
         /// <summary>
         /// async void: the awaits below run on the UI thread, and exceptions are caught locally
-        /// because none can reach a caller.
+        /// because none can reach a caller; a failure is shown in the list.
         /// </summary>
         protected override async void OnCreate(Bundle bundle)
         {
@@ -72,6 +72,7 @@ namespace LogoQuiz3DAndroid
                 }
                 catch (System.Exception exception)
                 {
+                    _col2.Text = GetString(Resource.String.leaderboardFailed);
                     _changeButton.Enabled = true;
                 }
             };
@@ -86,6 +87,7 @@ namespace LogoQuiz3DAndroid
             }
             catch (System.Exception exception)
             {
+                _col2.Text = GetString(Resource.String.leaderboardFailed);
                 _changeButton.Enabled = true;
             }
         }

@@ -163,6 +163,14 @@ namespace LogoQuiz3DAndroid
       }
     }
     
+    protected override void OnDestroy()
+    {
+      // The statics would otherwise keep this activity's views, and the activity, alive.
+      _mPager = null;
+      _mRadioGroup = null;
+      base.OnDestroy();
+    }
+
     private class OnScreenSwitchListener : HorizontalPager.OnScreenSwitchListener
     {
       /// <summary>

@@ -46,13 +46,13 @@ public class LeaderboardTests : DeviceTest, IAsyncLifetime
     }
 
     [Fact]
-    public async Task WithTheServerDownTheChangeButtonComesBackEnabled()
+    public async Task WithTheServerDownTheListSaysSoAndTheChangeButtonComesBack()
     {
         await _server.StopAsync();
         Start();
 
         var screen = Do("tap btnLeaderboards", "type Name Zed", "tap ChangeName");
         Assert.Contains("ChangeName Button \"Change name\"\n", screen);
-        Assert.Contains("col2 TextView \"Loading...\"", screen);
+        Assert.Contains("col2 TextView \"The leaderboard could not be reached.\"", screen);
     }
 }

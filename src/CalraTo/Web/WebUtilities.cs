@@ -89,7 +89,7 @@ namespace CalraTo.Web
             }
             catch (System.Exception except)
             {
-                Toast.MakeText(Activity, "There are no email clients installed.", ToastLength.Short).Show();
+                Toast.MakeText(Activity ?? Application.Context, "There are no email clients installed.", ToastLength.Short).Show();
             }
         }
     }
