@@ -66,7 +66,7 @@ namespace LogoQuiz3DAndroid
             TotalCompleted = _completedByPack.Sum();
         }
 
-        public static void MarkMovieResolved(int level, int logo)
+        public static void MarkLogoResolved(int level, int logo)
         {
             Levels[level].Logos[logo].Completed = true;
             Save();

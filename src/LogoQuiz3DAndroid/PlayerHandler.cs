@@ -93,9 +93,9 @@ namespace LogoQuiz3DAndroid
             }
             Save();
         }
-        public string GetHint(int levelID, int movieID, int hintID, Android.App.Activity activity)
+        public string GetHint(int levelID, int logoID, int hintID, Android.App.Activity activity)
         {
-            var logo = LevelHandler.Levels[levelID].Logos[movieID];
+            var logo = LevelHandler.Levels[levelID].Logos[logoID];
 
             // An already opened hint is returned again at no cost. Prices are 10, 20 and 50 coins,
             // and spending only happens when the balance covers the price.

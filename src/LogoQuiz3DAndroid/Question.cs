@@ -541,7 +541,7 @@ namespace LogoQuiz3DAndroid
 					isCorrect = "true";
 					Config.Save();
 					SoundHandler.Play(SoundHandler.Sounds.OK);
-					LevelHandler.MarkMovieResolved(_level, _logoID);
+					LevelHandler.MarkLogoResolved(_level, _logoID);
 					PlayerHandler.Instance.InsertCorrectAnswer();
 					// Both the check button and the input are disabled after a correct answer, so
 					// the same logo cannot be rewarded twice on this screen.
