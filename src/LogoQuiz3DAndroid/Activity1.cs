@@ -43,9 +43,9 @@ namespace LogoQuiz3DAndroid
 
             // Both pack files are opened before LevelHandler is initialised; pack 0 is Data.xml
             // and pack 1 is Data2.xml, matching SelectedPackage 0 and 1 below.
-            System.IO.Stream string1 = this.Assets.Open(filePre + "/Data.xml");
-            System.IO.Stream string2 = this.Assets.Open(filePre + "/Data2.xml");
-            LevelHandler.Initialize(new List<System.IO.Stream>(){ string1, string2 });
+            System.IO.Stream dataStream = this.Assets.Open(filePre + "/Data.xml");
+            System.IO.Stream data2Stream = this.Assets.Open(filePre + "/Data2.xml");
+            LevelHandler.Initialize(new List<System.IO.Stream>(){ dataStream, data2Stream });
             // Must come after LevelHandler.Initialize because it takes the total title count from
             // the loaded packs.
             Config.Initialize(LevelHandler.GetTotalTitlesCount());
@@ -255,7 +255,7 @@ namespace LogoQuiz3DAndroid
                 };
             }
 
-            #region Allways shown
+            #region Always shown
             btnFacebook.Click += delegate
             {
                 Analytics.TrackEvent("App", new Dictionary<string, string>() { { "Action", "Normal FB clicked" } });

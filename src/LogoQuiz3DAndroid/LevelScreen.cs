@@ -70,11 +70,11 @@ namespace LogoQuiz3DAndroid
 
             for (int i = 0; i < logoCount; i++)
             {
-                System.IO.Stream strem = this.Assets.Open("Logos/levels/" + _level.ToString() + "/" + _logos[i].Image);
+                System.IO.Stream stream = this.Assets.Open("Logos/levels/" + _level.ToString() + "/" + _logos[i].Image);
 
                 // Decodes as if assets were authored at 160 dpi and scales them to the screen. For
                 // example, on a 320 dpi screen a 100 px logo decodes at 200 px.
-                BitmapFactory.Options op = new BitmapFactory.Options()
+                BitmapFactory.Options options = new BitmapFactory.Options()
                 {
                     InScaled = true,
                     InDensity = 160,
@@ -83,12 +83,12 @@ namespace LogoQuiz3DAndroid
 
                 Rect outPadding = new Rect();
 
-                Bitmap b = BitmapFactory.DecodeStream(strem, outPadding, op);
+                Bitmap bitmap = BitmapFactory.DecodeStream(stream, outPadding, options);
 
                 // Each asset stream is closed right after decoding, so only the bitmaps are kept.
-                strem.Close();
+                stream.Close();
 
-                _images.Add(b);
+                _images.Add(bitmap);
 
             }
 

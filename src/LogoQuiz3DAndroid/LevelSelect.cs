@@ -53,16 +53,16 @@ namespace LogoQuiz3DAndroid
         RequestedOrientation = ScreenOrientation.Landscape;
       }
       
-      ImageView packageOneLevelSelect1 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect1);
-      ImageView packageOneLevelSelect2 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect2);
-      ImageView packageOneLevelSelect3 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect3);
-      ImageView packageOneLevelSelect4 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect4);
-      ImageView packageOneLevelSelect5 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect5);
-      ImageView packageOneLevelSelect6 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect6);
+      ImageView levelImage1 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect1);
+      ImageView levelImage2 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect2);
+      ImageView levelImage3 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect3);
+      ImageView levelImage4 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect4);
+      ImageView levelImage5 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect5);
+      ImageView levelImage6 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect6);
 
       ImageView[] levelImages =
       {
-        packageOneLevelSelect1, packageOneLevelSelect2, packageOneLevelSelect3, packageOneLevelSelect4, packageOneLevelSelect5, packageOneLevelSelect6
+        levelImage1, levelImage2, levelImage3, levelImage4, levelImage5, levelImage6
       };
 
       // Assumes every layout defines all six image ids; a missing one gives a null entry and this
@@ -108,28 +108,28 @@ namespace LogoQuiz3DAndroid
       // that include titles just solved there.
       LevelHandler.ComputeTotalCompletedTitles();
 
-      TextView packageOneLevelSelectText1 = this.FindViewById<TextView>(Resource.Id.Level1Text);
-      TextView packageOneLevelSelectText2 = this.FindViewById<TextView>(Resource.Id.Level2Text);
-      TextView packageOneLevelSelectText3 = this.FindViewById<TextView>(Resource.Id.Level3Text);
-      TextView packageOneLevelSelectText4 = this.FindViewById<TextView>(Resource.Id.Level4Text);
-      TextView packageOneLevelSelectText5 = this.FindViewById<TextView>(Resource.Id.Level5Text);
-      TextView packageOneLevelSelectText6 = this.FindViewById<TextView>(Resource.Id.Level6Text);
+      TextView levelText1 = this.FindViewById<TextView>(Resource.Id.Level1Text);
+      TextView levelText2 = this.FindViewById<TextView>(Resource.Id.Level2Text);
+      TextView levelText3 = this.FindViewById<TextView>(Resource.Id.Level3Text);
+      TextView levelText4 = this.FindViewById<TextView>(Resource.Id.Level4Text);
+      TextView levelText5 = this.FindViewById<TextView>(Resource.Id.Level5Text);
+      TextView levelText6 = this.FindViewById<TextView>(Resource.Id.Level6Text);
 
       TextView[] levelText =
       {
-        packageOneLevelSelectText1, packageOneLevelSelectText2, packageOneLevelSelectText3, packageOneLevelSelectText4, packageOneLevelSelectText5, packageOneLevelSelectText6
+        levelText1, levelText2, levelText3, levelText4, levelText5, levelText6
       };    
       
-      ImageView packageOneLevelSelect1 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect1);
-      ImageView packageOneLevelSelect2 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect2);
-      ImageView packageOneLevelSelect3 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect3);
-      ImageView packageOneLevelSelect4 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect4);
-      ImageView packageOneLevelSelect5 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect5);
-      ImageView packageOneLevelSelect6 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect6);
+      ImageView levelImage1 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect1);
+      ImageView levelImage2 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect2);
+      ImageView levelImage3 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect3);
+      ImageView levelImage4 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect4);
+      ImageView levelImage5 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect5);
+      ImageView levelImage6 = this.FindViewById<ImageView>(Resource.Id.ImageLevelSelect6);
 
       ImageView[] levelImages =
       {
-        packageOneLevelSelect1, packageOneLevelSelect2, packageOneLevelSelect3, packageOneLevelSelect4, packageOneLevelSelect5, packageOneLevelSelect6
+        levelImage1, levelImage2, levelImage3, levelImage4, levelImage5, levelImage6
       };
 
       for(int i = 0; i < NumLevels; i++)
@@ -152,8 +152,8 @@ namespace LogoQuiz3DAndroid
       {
         // Always positive here, since this branch runs only while Needed exceeds the completed
         // count; e.g. Needed 20 with 14 done shows 6.
-        int levelsNeeded = LevelHandler.Levels[level].Needed - LevelHandler.GetTotalCompletedTitles(LevelHandler.SelectedPackage);  
-        text.Text = string.Format(GetString(Resource.String.NeedMoreTitlesToUnlock), levelsNeeded);
+        int titlesNeeded = LevelHandler.Levels[level].Needed - LevelHandler.GetTotalCompletedTitles(LevelHandler.SelectedPackage);  
+        text.Text = string.Format(GetString(Resource.String.NeedMoreTitlesToUnlock), titlesNeeded);
       }
       else
       {

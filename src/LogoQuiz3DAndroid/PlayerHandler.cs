@@ -34,7 +34,7 @@ namespace LogoQuiz3DAndroid
 
         // private fields
         private int coins;
-        private readonly int Initialcoins = 50;
+        private readonly int initialCoins = 50;
 
         // singleton
         private static PlayerHandler instance;
@@ -58,14 +58,14 @@ namespace LogoQuiz3DAndroid
             {
                 // A readonly field may still be assigned here in the constructor; dev builds start
                 // with 10000 coins, and Reset also returns to this value.
-                Initialcoins = 10000; 
+                initialCoins = 10000; 
             }
            
             // On first run the starting balance is written to storage at once; later runs parse
             // the stored string, which throws if it is not a valid integer.
             if (Storage.LoadInfo("totalCoins") == null)
             {
-                Coins = Initialcoins;
+                Coins = initialCoins;
                 Storage.SaveInfo("totalCoins", Coins.ToString());
             }
             else
@@ -178,7 +178,7 @@ namespace LogoQuiz3DAndroid
 
         public void Reset()
         {
-            Coins = Initialcoins;
+            Coins = initialCoins;
             Save();
         }
     }

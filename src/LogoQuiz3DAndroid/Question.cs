@@ -407,8 +407,8 @@ namespace LogoQuiz3DAndroid
 			// bring up the system keyboard. The on-screen keys below are the only way to type.
 			_answer.SetOnTouchListener(new TouchListener());
 
-			var qButton = FindViewById<Button>(Resource.Id.button_qbutton);
-			qButton.Click += ((s, e) => RemoveOnCorrectPosition());
+			var deleteKey = FindViewById<Button>(Resource.Id.button_qbutton);
+			deleteKey.Click += ((s, e) => RemoveOnCorrectPosition());
 
 			var qKey = FindViewById<Button>(Resource.Id.button_a);
 			qKey.Click += ((s, e) => InsertTextOnCorrectPosition("Q"));
@@ -432,76 +432,76 @@ namespace LogoQuiz3DAndroid
 			uKey.Click += ((s, e) => InsertTextOnCorrectPosition("U"));
 
 			var iKey = FindViewById<Button>(Resource.Id.button_e);
-			iKey.Click += ((s, e2) => InsertTextOnCorrectPosition("I"));
+			iKey.Click += ((s, e) => InsertTextOnCorrectPosition("I"));
 
 			var oKey = FindViewById<Button>(Resource.Id.button_o);
-			oKey.Click += ((s, e2) => InsertTextOnCorrectPosition("O"));
+			oKey.Click += ((s, e) => InsertTextOnCorrectPosition("O"));
 
 			var pKey = FindViewById<Button>(Resource.Id.button_p);
-			pKey.Click += ((s, e2) => InsertTextOnCorrectPosition("P"));
+			pKey.Click += ((s, e) => InsertTextOnCorrectPosition("P"));
 
 			var aKey = FindViewById<Button>(Resource.Id.button_aa);
-			aKey.Click += ((s, e3) => InsertTextOnCorrectPosition("A"));
+			aKey.Click += ((s, e) => InsertTextOnCorrectPosition("A"));
 
 			var sKey = FindViewById<Button>(Resource.Id.button_sa);
-			sKey.Click += ((s, e3) => InsertTextOnCorrectPosition("S"));
+			sKey.Click += ((s, e) => InsertTextOnCorrectPosition("S"));
 
 			var dKey = FindViewById<Button>(Resource.Id.button_da);
-			dKey.Click += ((s, e3) => InsertTextOnCorrectPosition("D"));
+			dKey.Click += ((s, e) => InsertTextOnCorrectPosition("D"));
 
 			var fKey = FindViewById<Button>(Resource.Id.button_fa);
-			fKey.Click += ((s, e3) => InsertTextOnCorrectPosition("F"));
+			fKey.Click += ((s, e) => InsertTextOnCorrectPosition("F"));
 
 			var gKey = FindViewById<Button>(Resource.Id.button_ga);
-			gKey.Click += ((s, e3) => InsertTextOnCorrectPosition("G"));
+			gKey.Click += ((s, e) => InsertTextOnCorrectPosition("G"));
 
 			var hKey = FindViewById<Button>(Resource.Id.button_ha);
-			hKey.Click += ((s, e3) => InsertTextOnCorrectPosition("H"));
+			hKey.Click += ((s, e) => InsertTextOnCorrectPosition("H"));
 
 			var jKey = FindViewById<Button>(Resource.Id.button_ja);
-			jKey.Click += ((s, e3) => InsertTextOnCorrectPosition("J"));
+			jKey.Click += ((s, e) => InsertTextOnCorrectPosition("J"));
 
 			var kKey = FindViewById<Button>(Resource.Id.button_ka);
-			kKey.Click += ((s, e3) => InsertTextOnCorrectPosition("K"));
+			kKey.Click += ((s, e) => InsertTextOnCorrectPosition("K"));
 
 			var lKey = FindViewById<Button>(Resource.Id.button_la);
-			lKey.Click += ((s, e3) => InsertTextOnCorrectPosition("L"));
+			lKey.Click += ((s, e) => InsertTextOnCorrectPosition("L"));
 
 			var minus = FindViewById<Button>(Resource.Id.button_minus);
-			minus.Click += ((s, e3) => InsertTextOnCorrectPosition("&"));
+			minus.Click += ((s, e) => InsertTextOnCorrectPosition("&"));
 
 			var space = FindViewById<Button>(Resource.Id.button_space);
-			space.Click += ((s, e3) => InsertTextOnCorrectPosition(" "));
+			space.Click += ((s, e) => InsertTextOnCorrectPosition(" "));
 
 			var zKey = FindViewById<Button>(Resource.Id.button_za);
-			zKey.Click += ((s, e3) => InsertTextOnCorrectPosition("Z"));
+			zKey.Click += ((s, e) => InsertTextOnCorrectPosition("Z"));
 
 			var xKey = FindViewById<Button>(Resource.Id.button_xa);
-			xKey.Click += ((s, e3) => InsertTextOnCorrectPosition("X"));
+			xKey.Click += ((s, e) => InsertTextOnCorrectPosition("X"));
 
 			var cKey = FindViewById<Button>(Resource.Id.button_ca);
-			cKey.Click += ((s, e3) => InsertTextOnCorrectPosition("C"));
+			cKey.Click += ((s, e) => InsertTextOnCorrectPosition("C"));
 
 			var vKey = FindViewById<Button>(Resource.Id.button_vaa);
-			vKey.Click += ((s, e3) => InsertTextOnCorrectPosition("V"));
+			vKey.Click += ((s, e) => InsertTextOnCorrectPosition("V"));
 
 			var bKey = FindViewById<Button>(Resource.Id.button_baa);
-			bKey.Click += ((s, e3) => InsertTextOnCorrectPosition("B"));
+			bKey.Click += ((s, e) => InsertTextOnCorrectPosition("B"));
 
 			var nKey = FindViewById<Button>(Resource.Id.button_na);
-			nKey.Click += ((s, e3) => InsertTextOnCorrectPosition("N"));
+			nKey.Click += ((s, e) => InsertTextOnCorrectPosition("N"));
 
 			var mKey = FindViewById<Button>(Resource.Id.button_ma);
-			mKey.Click += ((s, e3) => InsertTextOnCorrectPosition("M"));
+			mKey.Click += ((s, e) => InsertTextOnCorrectPosition("M"));
 
 			var one = FindViewById<Button>(Resource.Id.button_one);
-			one.Click += ((s, e3) => InsertTextOnCorrectPosition("1"));
+			one.Click += ((s, e) => InsertTextOnCorrectPosition("1"));
 
 			var two = FindViewById<Button>(Resource.Id.button_two);
-			two.Click += ((s, e3) => InsertTextOnCorrectPosition("2"));
+			two.Click += ((s, e) => InsertTextOnCorrectPosition("2"));
 
 			var three = FindViewById<Button>(Resource.Id.button_three);
-			three.Click += ((s, e3) => InsertTextOnCorrectPosition("3"));
+			three.Click += ((s, e) => InsertTextOnCorrectPosition("3"));
 		}
 
 		private void InsertTextOnCorrectPosition(string textToInsert)
