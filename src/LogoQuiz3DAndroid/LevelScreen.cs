@@ -11,6 +11,7 @@ using Android.Views;
 using Android.Widget;
 using Java.Util;
 using Android.Graphics.Drawables;
+using Android.Util;
 using System.Globalization;
 using ExtensionMethods;
 
@@ -77,7 +78,7 @@ namespace LogoQuiz3DAndroid
                 BitmapFactory.Options options = new BitmapFactory.Options()
                 {
                     InScaled = true,
-                    InDensity = 160,
+                    InDensity = (int)DisplayMetricsDensity.Default,
                     InTargetDensity = (int)Resources.DisplayMetrics.DensityDpi
                 };
 

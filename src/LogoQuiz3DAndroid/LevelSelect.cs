@@ -21,7 +21,7 @@ namespace LogoQuiz3DAndroid
     /// </summary>
     private static HorizontalPager _mPager;
     private static RadioGroup _mRadioGroup;
-    private const int NumLevels = 6;
+    public const int NumLevels = 6;
 
     protected override void OnCreate(Bundle bundle) 
     {

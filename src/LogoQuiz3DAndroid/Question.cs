@@ -6,6 +6,7 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Views;
 using Android.Media;
+using Android.Util;
 using AndroidX.Core.Content;
 using Microsoft.AppCenter.Analytics;
 using ExtensionMethods;
@@ -129,7 +130,7 @@ namespace LogoQuiz3DAndroid
 
             // InDensity 160 marks the asset as baseline density, so the decoder scales it to the
             // screen's density; on a 480 dpi screen a 100 px wide logo decodes 300 px wide.
-            var options = new BitmapFactory.Options() { InScaled = true, InDensity = 160, InTargetDensity = (int)Resources.DisplayMetrics.DensityDpi };
+            var options = new BitmapFactory.Options() { InScaled = true, InDensity = (int)DisplayMetricsDensity.Default, InTargetDensity = (int)Resources.DisplayMetrics.DensityDpi };
 
 			var outPadding = new Rect();
             _image = BitmapFactory.DecodeStream(assets, outPadding, options);
@@ -210,16 +211,16 @@ namespace LogoQuiz3DAndroid
 			        ["Action"] = "Share click"
 		        });
 
-		        // For example, with level 14 and package 2 this gives j = 2, so the link ends in
-		        // "2/2-<logoID>.png".
-		        var j = _level - 6 * LevelHandler.SelectedPackage;
-		        var s = "http://www.logoshare.example/Media/Default/LogoQuiz/Win8Share/" + LevelHandler.SelectedPackage + "/" + j + "-" + _logoID + ".png";
+		        // For example, with level 14 and package 2 this gives levelInPackage = 2, so the link
+		        // ends in "2/2-<logoID>.png".
+		        var levelInPackage = _level - LevelSelect.NumLevels * LevelHandler.SelectedPackage;
+		        var shareUrl = "http://www.logoshare.example/Media/Default/LogoQuiz/Win8Share/" + LevelHandler.SelectedPackage + "/" + levelInPackage + "-" + _logoID + ".png";
 
-		        global::Android.Util.Log.Debug("logourl", s);
+		        global::Android.Util.Log.Debug("logourl", shareUrl);
 
 		        var intent = new Intent(Intent.ActionSend);
 		        intent.SetType("text/plain");
-		        intent.PutExtra(Intent.ExtraText, GetString(Resource.String.share_text) + " " + s);
+		        intent.PutExtra(Intent.ExtraText, GetString(Resource.String.share_text) + " " + shareUrl);
 
 		        StartActivity(Intent.CreateChooser(intent, GetString(Resource.String.share)));
 	        };

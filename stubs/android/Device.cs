@@ -41,8 +41,8 @@ namespace StandIn
             DataDir = Directory.CreateDirectory(dataDir).FullName;
             Tablet = tablet;
             Metrics = tablet
-                ? new DisplayMetrics { WidthPixels = 2560, HeightPixels = 1600, Xdpi = 300, Ydpi = 300, DensityDpi = 320 }
-                : new DisplayMetrics { WidthPixels = 1080, HeightPixels = 1920, Xdpi = 440, Ydpi = 440, DensityDpi = 440 };
+                ? new DisplayMetrics { WidthPixels = 2560, HeightPixels = 1600, Xdpi = 300, Ydpi = 300, DensityDpi = (DisplayMetricsDensity)320 }
+                : new DisplayMetrics { WidthPixels = 1080, HeightPixels = 1920, Xdpi = 440, Ydpi = 440, DensityDpi = (DisplayMetricsDensity)440 };
 
             // A new device is a new app process: the app's static state starts over.
             foreach (var field in app.GetTypes().Where(t => !t.ContainsGenericParameters)

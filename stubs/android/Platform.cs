@@ -179,8 +179,10 @@ namespace Android.Util
 
         public float Ydpi { get; set; }
 
-        public int DensityDpi { get; set; }
+        public DisplayMetricsDensity DensityDpi { get; set; }
     }
+
+    public enum DisplayMetricsDensity { Default = 160 }
 
     public static class Log
     {
