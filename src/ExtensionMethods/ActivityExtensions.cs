@@ -27,13 +27,13 @@ namespace ExtensionMethods
 
                 DisplayMetrics dm = activity.Resources.DisplayMetrics;
 
-                float x = (float)dm.WidthPixels / (float)dm.Xdpi;
-                float y = (float)dm.HeightPixels / (float)dm.Ydpi;
+                float x = dm.WidthPixels / dm.Xdpi;
+                float y = dm.HeightPixels / dm.Ydpi;
                 double screenInches = System.Math.Sqrt(System.Math.Pow(x, 2) + System.Math.Pow(y, 2));
 
                 return screenInches >= 7;
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
                 return false;
             }

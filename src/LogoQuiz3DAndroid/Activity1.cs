@@ -59,10 +59,6 @@ namespace LogoQuiz3DAndroid
                 OnlineStats.InsertWebService(1);
             }
 
-            var maxMemory = Java.Lang.Runtime.GetRuntime().MaxMemory();
-            var memClass = (ActivityManager)GetSystemService(ActivityService);
-            var largeMemClass = memClass.MemoryClass;
-             
             // _isTablet decides which handlers Initialize wires, so it must be set before
             // Initialize runs.
             if (!this.IsXLargeScreen())

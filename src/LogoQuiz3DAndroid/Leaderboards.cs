@@ -70,7 +70,7 @@ namespace LogoQuiz3DAndroid
                     InputMethodManager imm = (InputMethodManager)GetSystemService(Context.InputMethodService);
                     imm.HideSoftInputFromWindow(CurrentFocus.WindowToken, HideSoftInputFlags.NotAlways);
                 }
-                catch (System.Exception exception)
+                catch (System.Exception)
                 {
                     _col2.Text = GetString(Resource.String.leaderboardFailed);
                     _changeButton.Enabled = true;
@@ -85,7 +85,7 @@ namespace LogoQuiz3DAndroid
                 Window.SetSoftInputMode(SoftInput.StateAlwaysHidden);
                 await OnlineStats.SubmitHighscore(Config.PlayerName, LevelHandler.TotalCompleted, this);
             }
-            catch (System.Exception exception)
+            catch (System.Exception)
             {
                 _col2.Text = GetString(Resource.String.leaderboardFailed);
                 _changeButton.Enabled = true;

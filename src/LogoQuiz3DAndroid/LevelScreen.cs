@@ -63,13 +63,7 @@ namespace LogoQuiz3DAndroid
             _images = new List<Bitmap>();
             _logos = LevelHandler.Levels[_level].Logos;
 
-            // Ceiling division into pages of 16; for example, 35 logos give (35 + 15) / 16 = 3
-            // pages.
-            int NrOfPages = (_logos.Count + 16 - 1) / 16;
-
-            int logoCount = _logos.Count;
-
-            for (int i = 0; i < logoCount; i++)
+            for (int i = 0; i < _logos.Count; i++)
             {
                 System.IO.Stream stream = this.Assets.Open("Logos/levels/" + _level.ToString() + "/" + _logos[i].Image);
 

@@ -136,12 +136,10 @@ namespace LogoQuiz3DAndroid
       {
         // Iterate through each level and set it
         var currentLevel = i + LevelHandler.SelectedPackage * NumLevels;
-        var currentTextView = levelText[i];
-        var currentImage = levelImages[i];
 
         // The same global index formula as the click handler, so each label reads the level that
         // its image would start.
-        SetLevelText(currentLevel, LevelHandler.Levels[currentLevel], currentTextView, currentImage);
+        SetLevelText(currentLevel, LevelHandler.Levels[currentLevel], levelText[i], levelImages[i]);
       }
     }
 

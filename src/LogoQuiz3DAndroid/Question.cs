@@ -48,8 +48,6 @@ namespace LogoQuiz3DAndroid
 		private Button _resolveButton;
 		private Button _shareButton;
 
-        private TextView _input;
-
 		private ImageView _answerFeedback;
 
 		private ImageView _imageView;
@@ -161,9 +159,6 @@ namespace LogoQuiz3DAndroid
             _storeButton = FindViewById<Button>(Resource.Id.button_store);
             _resolveButton = FindViewById<Button>(Resource.Id.button_resolveIt);
 
-            // This is the same view as _answer. HandleTextEntered reads and disables the field
-            // through this reference.
-            _input = FindViewById<TextView>(Resource.Id.editText_Answer);
             _answerFeedback = FindViewById<ImageView>(Resource.Id.imageView_answerfeedback);
 
             _imageDelete = FindViewById<ImageView>(Resource.Id.imageDeleteAnswer);
@@ -389,16 +384,12 @@ namespace LogoQuiz3DAndroid
 		{
 			SoundHandler.Play(SoundHandler.Sounds.Click);
 
-			var textinput = _answer;
-			if (textinput.Text.Length > 0)
+			if (_answer.Text.Length > 0)
 			{
-				var start = textinput.SelectionStart;
-				var end = textinput.SelectionEnd;
-
 				// This always drops the last character and puts the caret at the end, whatever the
 				// current selection is. On an empty field it does nothing except play the click.
-				textinput.Text = textinput.Text.Substring(0, textinput.Text.Length - 1);
-				_answer.SetSelection(textinput.Text.Length);
+				_answer.Text = _answer.Text.Substring(0, _answer.Text.Length - 1);
+				_answer.SetSelection(_answer.Text.Length);
 			}
 		}
 
@@ -521,7 +512,7 @@ namespace LogoQuiz3DAndroid
 
 		public void HandleTextEntered()
 		{
-			var text = _input.Text;
+			var text = _answer.Text;
 			// This stays empty if the result matches none of the cases below.
 			var isCorrect = string.Empty;
 
@@ -547,7 +538,7 @@ namespace LogoQuiz3DAndroid
 					// Both the check button and the input are disabled after a correct answer, so
 					// the same logo cannot be rewarded twice on this screen.
 					_checkButton.Enabled = false;
-					_input.Enabled = false;
+					_answer.Enabled = false;
 					MessageBox.ShowLogoCompletedMessageBox(this, _isTablet);
 					break;
 				case (Logo.CorrectEntered.Almost):

@@ -105,11 +105,6 @@ namespace Android.App
         }
     }
 
-    public class ActivityManager : Java.Lang.Object
-    {
-        public int MemoryClass => Device.Current.Tablet ? 512 : 256;
-    }
-
     public class AlertDialog : Java.Lang.Object
     {
         internal Activity Owner;

@@ -14,7 +14,6 @@ namespace Android.Content
 {
     public abstract class Context : Java.Lang.Object
     {
-        public const string ActivityService = "activity";
         public const string AudioService = "audio";
         public const string InputMethodService = "input_method";
 
@@ -28,7 +27,6 @@ namespace Android.Content
 
         public Java.Lang.Object GetSystemService(string name) => name switch
         {
-            ActivityService => new ActivityManager(),
             AudioService => new Android.Media.AudioManager(),
             InputMethodService => new InputMethodManager(),
             _ => null

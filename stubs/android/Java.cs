@@ -7,13 +7,6 @@ namespace Java.Lang
         {
         }
     }
-
-    public sealed class Runtime : Object
-    {
-        public static Runtime GetRuntime() => new Runtime();
-
-        public long MaxMemory() => System.GC.GetGCMemoryInfo().TotalAvailableMemoryBytes;
-    }
 }
 
 namespace Java.IO

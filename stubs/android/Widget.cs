@@ -31,8 +31,6 @@ namespace Android.Widget
     {
         public int SelectionStart { get; private set; }
 
-        public int SelectionEnd { get; private set; }
-
         // As on Android, new text puts the caret at its start.
         public override string Text
         {
@@ -51,7 +49,7 @@ namespace Android.Widget
                 throw new ArgumentOutOfRangeException(nameof(index), "setSelection " + index + " out of " + Text.Length);
             }
 
-            SelectionStart = SelectionEnd = index;
+            SelectionStart = index;
         }
 
         public override bool OnTouchEvent(MotionEvent e)

@@ -34,7 +34,7 @@ namespace CalraTo.Web
                 intent.AddFlags(ActivityFlags.NewTask);
                 Activity.StartActivity(intent);
             }
-            catch (ActivityNotFoundException anfe)
+            catch (ActivityNotFoundException)
             {
                 // Only a missing handler app is caught here, and it is reported as a toast instead
                 // of a crash.
@@ -57,7 +57,7 @@ namespace CalraTo.Web
                 Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
                 Activity.StartActivity(intent);
             }
-            catch (ActivityNotFoundException anfe)
+            catch (ActivityNotFoundException)
             {
                 Toast.MakeText(Activity, "Webbrowser not found.", ToastLength.Short).Show();
             }
@@ -81,13 +81,13 @@ namespace CalraTo.Web
 
                 // Recipient...
                 email.PutExtra(Intent.ExtraEmail, new String[] { mail });
-                email.PutExtra(Intent.ExtraSubject, subject); ;
+                email.PutExtra(Intent.ExtraSubject, subject);
 
                 // The chooser lets the user pick a mail client; with none installed, StartActivity
                 // throws and the toast below is shown.
                 Activity.StartActivity(Intent.CreateChooser(email, "Send mail..."));
             }
-            catch (System.Exception except)
+            catch (System.Exception)
             {
                 Toast.MakeText(Activity ?? Application.Context, "There are no email clients installed.", ToastLength.Short).Show();
             }
