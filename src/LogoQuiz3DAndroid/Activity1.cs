@@ -2,20 +2,17 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Text;
-using Java.Util;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Media;
 using CalraTo.Web;
 using ExtensionMethods;
 using System.Globalization;
-using Microsoft.Maui;
 using Android.Content.PM;
 
 namespace LogoQuiz3DAndroid
@@ -24,8 +21,6 @@ namespace LogoQuiz3DAndroid
     using Microsoft.AppCenter.Crashes;
     using Microsoft.AppCenter.Analytics;
     using Java.Lang;
-    using Javax.Microedition.Khronos.Opengles;
-    using Android.Text.Method;
 
     [Activity(Label = "3D Logo Quiz", MainLauncher = true)]
     public class Activity1 : SuperActivity

@@ -1,14 +1,12 @@
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Graphics;
 using Android.Media;
 using Android.Content.PM;
 using Android.Content.Res;
-using Android.Text.Method;
 
 namespace LogoQuiz3DAndroid
 {

@@ -2,7 +2,6 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
@@ -10,7 +9,6 @@ using Android.Graphics;
 using Android.Media;
 using Android.Content.PM;
 using Android.Content.Res;
-using Android.Text.Method;
 using ExtensionMethods;
 
 namespace LogoQuiz3DAndroid

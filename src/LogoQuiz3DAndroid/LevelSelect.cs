@@ -5,7 +5,6 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Widget;
 using Android.Graphics;
-using Android.Preferences;
 using Android.Views;
 
 namespace LogoQuiz3DAndroid

@@ -4,12 +4,9 @@ namespace CalraTo.Web
     using Android.App;
     using Android.Content;
     using Android.Net;
-    using Android.Provider;
-    using Android.Speech;
     using Android.Util;
     using Android.Views;
     using Android.Widget;
-    using Android.Telephony;
 
     internal class WebUtilities
     {
